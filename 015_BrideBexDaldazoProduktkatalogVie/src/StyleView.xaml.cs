@@ -1,0 +1,77 @@
+using System.ComponentModel;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Windows.Controls;
+using NemAll_DialogFramework.Views;
+using BrideBex.Common.Allplan.Styling;
+using BrideBex.Common.Model;
+using BrideBex.Common.Settings;
+using BrideBex.Daldazo.Produktkatalog.Data;
+using BrideBex.Daldazo.Produktkatalog.Model;
+using System.Windows;
+using Style = BrideBex.Common.Allplan.Styling.Style;
+namespace BrideBex.Daldazo.Produktkatalog.View {
+    /// <summary>
+    /// Interaction logic for StyleView.xaml
+    /// </summary>
+    public partial class StyleView : UserControl, INotifyPropertyChanged {
+        public static readonly DependencyProperty SharedModelProperty =
+            DependencyProperty.Register("SharedModel", typeof(ProductModel), MethodInfo.GetCurrentMethod().DeclaringType, new PropertyMetadata((obj, args) => {
+                // This callback runs on every value change, also when a binding sets the property
+                // and the CLR setter is skipped, so the event wiring belongs here.
+                if (!(obj is StyleView view))
+                    return;
+
+                view.SharedModel.Loaded += view.Model_Loaded;
+                view.SharedModel.Unloading += view.Unloading;
+                view.NotifyProperty("SharedModel");
+            }));
+
+        public ProductModel SharedModel
+        {
+            get { return (ProductModel)GetValue(SharedModelProperty); }
+            // Bindings and XAML call SetValue directly, so DataContext is set here only when the
+            // property is assigned from code.
+            set
+            {
+                SetValue(SharedModelProperty, value);
+                DataContext = SharedModel;
+                NotifyProperty("SharedModel");
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        public StyleView() {
+            InitializeComponent();
+        }
+
+        public void Model_Loaded() {
+            ModelHelper<Style>.Update(SharedModel.Styles.RohrStyle, LoadStyle("RohrStyle"));
+            // Region names are the registry keys and must match those in Unloading, or saved
+            // styles are not found on the next load.
+            ModelHelper<Style>.Update(SharedModel.Styles.DichtingStyle, LoadStyle("DichtungStyle"));
+        }
+
+        public void Unloading() {
+            StoreStyle("RohrStyle", SharedModel.Styles.RohrStyle);
+            StoreStyle("DichtungStyle", SharedModel.Styles.DichtingStyle);
+        }
+
+        /// <summary>
+        /// Load and store share the path Daldazo\Styles\region, so change both together.
+        /// </summary>
+        private Style LoadStyle(string region) {
+            using (RegistrySettings<Style> settings = new RegistrySettings<Style>(new string[] { "Daldazo", "Styles", region })) {
+                return settings.Load();
+            }
+        }
+
+        private void StoreStyle(string region, Style style) {
+            using (RegistrySettings<Style> settings = new RegistrySettings<Style>(new string[] { "Daldazo", "Styles", region })) {
+                settings.Save(style);
+            }
+        }
+
+        private void NotifyProperty([CallerMemberName] string propertyName = null) => PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrideBex.VersionControl.V3.Client
+{
+    public enum ReleaseTag
+    {
+        Development,
+        Testing,
+        Production,
+    }
+}
