@@ -27,9 +27,9 @@ namespace BrideBex.Common.Model
 
             var allLines = File.ReadAllLines(source);
 
-            // Stops at x > 0, so the first line of the file is never replayed; pushing from the
-            // end leaves the earliest remaining line on top.
-            for (var x = allLines.Length - 1; x > 0; x--)
+            // Every line is an action, the first one included; pushing from the end leaves the
+            // earliest line on top.
+            for (var x = allLines.Length - 1; x >= 0; x--)
             {
                 actions.Push(allLines[x]);
             }

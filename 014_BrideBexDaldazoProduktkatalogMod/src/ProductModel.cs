@@ -2,7 +2,6 @@ using System.ComponentModel;
 using BrideBex.Daldazo.Produktkatalog.Geometry;
 using BrideBex.Common.GeometryHandler;
 using System;
-using BrideBex.Common.Allplan.Styling;
 using BrideBex.Common.Localization;
 
 

@@ -1,6 +1,6 @@
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using BrideBex.Common.Allplan.Styling;
+using BrideBex.Common.GeometryHandler;
 
 namespace BrideBex.Daldazo.Produktkatalog.Model
 {
