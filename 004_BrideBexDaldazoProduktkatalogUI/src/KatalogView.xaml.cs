@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using AllplanWpfControls;
 using BrideBex.Daldazo.Produktkatalog.View;
+using GalmeDex.Produktkatalog.UI;
 using WpfGuiHelpers;
 
 namespace BrideBex.Daldazo.Produktkatalog.UI

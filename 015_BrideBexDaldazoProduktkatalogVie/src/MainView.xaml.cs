@@ -32,7 +32,7 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
     /// The update check compares against the version of the assembly containing this code.
     /// </summary>
     private System.Version currentVersion = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
-    private ReleaseTag releaseTag = ReleaseTag.Public;
+    private ReleaseTag releaseTag = ReleaseTag.Production;
 
 
     public object WpfInitObject { set { ProduktModel.WpfInitObject = value; } }

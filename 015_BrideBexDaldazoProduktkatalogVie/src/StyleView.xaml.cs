@@ -2,14 +2,13 @@ using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows.Controls;
-using NemAll_DialogFramework.Views;
-using BrideBex.Common.Allplan.Styling;
+using BrideBex.Common.GeometryHandler;
 using BrideBex.Common.Model;
 using BrideBex.Common.Settings;
 using BrideBex.Daldazo.Produktkatalog.Data;
 using BrideBex.Daldazo.Produktkatalog.Model;
 using System.Windows;
-using Style = BrideBex.Common.Allplan.Styling.Style;
+using Style = BrideBex.Common.GeometryHandler.Style;
 namespace BrideBex.Daldazo.Produktkatalog.View {
     /// <summary>
     /// Interaction logic for StyleView.xaml

@@ -1,0 +1,7 @@
+namespace BrideBex.Daldazo.Produktkatalog.Client.Models
+{
+    public class FileModel
+    {
+        public string Name { get; set; }
+    }
+}
