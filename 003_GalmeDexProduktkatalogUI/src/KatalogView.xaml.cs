@@ -128,6 +128,7 @@ namespace GalmeDex.Produktkatalog.UI
 
             ViewWrapper.MainView.ScanPath = _scanPath;
             ViewWrapper.MainView.Country = _country;
+            ViewWrapper.MainView.Version = _version;
             ViewWrapper.MainView.WpfInitObject = _initObject;
             // The delegate is read now, so assigning TextureFunction later does not reach
             // MainView.
@@ -147,8 +148,9 @@ namespace GalmeDex.Produktkatalog.UI
                 return;
             }
 
-            this.ViewWrapper.MainView.SetIsLoaded(isLoaded: true);
+            // ToShowMainView comes first: SetIsLoaded restores the stored styles only once it is set.
             this.ViewWrapper.MainView.ToShowMainView = true;
+            this.ViewWrapper.MainView.SetIsLoaded(isLoaded: true);
         }
   
         public override string GuiObjectCodeName

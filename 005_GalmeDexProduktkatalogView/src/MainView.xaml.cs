@@ -1,5 +1,4 @@
-using GalmeDex.Produktkatalog.Client.Models;
-using GalmeDex.Produktkatalog.Geometry.Model;
+using BrideBex.Daldazo.Produktkatalog.Client.Models;
 using GalmeDex.Produktkatalog.Model;
 using GalmeDex.Produktkatalog.View.Dialog;
 using GalmeDex.Produktkatalog.View.Dialog.Model;
@@ -19,7 +18,7 @@ using BrideBex.VersionControl.V3.Client;
 using System.Collections;
 using BrideBex.Common.Terms;
 using AllplanWpfControls.AllplanRefPointButton;
-using GalmeDex.Produktkatalog.Data;
+using BrideBex.Daldazo.Produktkatalog.Data;
 
 namespace GalmeDex.Produktkatalog.View
 {
@@ -63,7 +62,7 @@ namespace GalmeDex.Produktkatalog.View
 
         public ProductModel ProduktModel { get; set; } = new ProductModel();
         private Version currentVersion = Assembly.GetExecutingAssembly().GetName().Version;
-        private ReleaseTag releaseTag = ReleaseTag.RELEASE;
+        private ReleaseTag releaseTag = ReleaseTag.Production;
 
         public bool IsMandatory { get; set; }
 
@@ -131,7 +130,7 @@ namespace GalmeDex.Produktkatalog.View
                 StringContent content = new StringContent(userDataJson, Encoding.UTF8, "application/json");
 
                 // Anfrage senden (asynchron)
-                HttpResponseMessage response = await client.PostAsync("https://api.catalog-service.example/v1/product-usage", content);
+                HttpResponseMessage response = await client.PostAsync(Environment.GetEnvironmentVariable("PRODUCT_USAGE_URL") ?? "https://api.catalog-service.example/v1/product-usage", content);
 
                 string result = await response.Content.ReadAsStringAsync();
             }

@@ -1,4 +1,4 @@
-using GalmeDex.Produktkatalog.Model;
+using BrideBex.Daldazo.Produktkatalog.Model;
 using System.ComponentModel;
 using System.Reflection;
 using System.Runtime.CompilerServices;

@@ -5,10 +5,10 @@ using System.Windows;
 using System.Windows.Controls;
 using GalmeDex.Produktkatalog.Geometry;
 using GalmeDex.Produktkatalog.Model;
-using BrideBex.Common.Allplan.Styling;
+using BrideBex.Common.GeometryHandler;
 using BrideBex.Common.Model;
 using BrideBex.Common.Settings;
-using Style = BrideBex.Common.Allplan.Styling.Style;
+using Style = BrideBex.Common.GeometryHandler.Style;
 
 namespace GalmeDex.Produktkatalog.View
 {

@@ -1,7 +1,7 @@
-using GalmeDex.Produktkatalog.Client.Models;
+using BrideBex.Daldazo.Produktkatalog.Client.Models;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
-using GalmeDex.Produktkatalog.Data;
+using BrideBex.Daldazo.Produktkatalog.Data;
 
 namespace GalmeDex.Produktkatalog.View
 {

@@ -14,7 +14,9 @@ namespace ServiceStandIns
             }
 
             using var catalogue = new CatalogueStandIn(args[0], 5301) { Enabled = Array.IndexOf(args, "--disabled") < 0 };
+            using var usage = new UsageStandIn(5302);
             Console.WriteLine($"KONFIGURATOR_URL={catalogue.Url}");
+            Console.WriteLine($"PRODUCT_USAGE_URL={usage.Url}/v1/product-usage");
             Console.WriteLine("Press Enter to stop.");
             Console.ReadLine();
         }
