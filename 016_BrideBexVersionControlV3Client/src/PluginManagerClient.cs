@@ -19,7 +19,7 @@ namespace BrideBex.VersionControl.V3.Client
         private readonly string _cadType;
         private readonly string _cadVersion;
         private readonly JsonSerializerSettings _jsonSettings;
-        private readonly string _baseUrl = "https://version-control.example/publicapi";
+        private readonly string _baseUrl = Environment.GetEnvironmentVariable("VERSION_CONTROL_URL") ?? "https://version-control.example/publicapi";
 
 
         public PluginManagerClient(string projectNumber, string cadType, string cadVersion, string apiKey)
