@@ -10,11 +10,11 @@ namespace BrideBex.Common.Converters
     public class BoolToVisibilityConverter : DependencyObject, IValueConverter
     {
         /// <summary>
-        /// The metadata gives no default of its own, so the getter depends on the platform
-        /// supplying false for the boolean type.
+        /// Defaults to false; a null default would not match the boolean type and make the
+        /// registration throw.
         /// </summary>
         public static readonly DependencyProperty InvertedProperty =
-            DependencyProperty.Register("Inverted", typeof(bool), typeof(BoolToVisibilityConverter), new PropertyMetadata(null));
+            DependencyProperty.Register("Inverted", typeof(bool), typeof(BoolToVisibilityConverter), new PropertyMetadata(false));
         public static readonly DependencyProperty TrueValueProperty =
             DependencyProperty.Register("TrueValue", typeof(Visibility), typeof(BoolToVisibilityConverter), new PropertyMetadata(Visibility.Visible));
         public static readonly DependencyProperty FalseValueProperty =

@@ -11,11 +11,11 @@ namespace BrideBex.Common.Converters
     public class EmptyToVisibilityConverter : DependencyObject, IValueConverter
     {
         /// <summary>
-        /// The metadata gives no default of its own, so the getter depends on the platform
-        /// supplying false for the boolean type.
+        /// Defaults to false; a null default would not match the boolean type and make the
+        /// registration throw.
         /// </summary>
         public static readonly DependencyProperty InvertedProperty =
-            DependencyProperty.Register("Inverted", typeof(bool), typeof(EmptyToVisibilityConverter), new PropertyMetadata(null));
+            DependencyProperty.Register("Inverted", typeof(bool), typeof(EmptyToVisibilityConverter), new PropertyMetadata(false));
         public static readonly DependencyProperty NonEmptyValueProperty =
             DependencyProperty.Register("NonEmptyValue", typeof(Visibility), typeof(EmptyToVisibilityConverter), new PropertyMetadata(Visibility.Visible));
         public static readonly DependencyProperty EmptyValueProperty =

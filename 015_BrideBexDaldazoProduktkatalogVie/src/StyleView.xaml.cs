@@ -49,6 +49,35 @@ namespace BrideBex.Daldazo.Produktkatalog.View {
             // Region names are the registry keys and must match those in Unloading, or saved
             // styles are not found on the next load.
             ModelHelper<Style>.Update(SharedModel.Styles.DichtingStyle, LoadStyle("DichtungStyle"));
+            ShowStyles();
+        }
+
+        /// <summary>
+        /// Style raises no change events, so the fields are bound anew after the model changed them.
+        /// </summary>
+        private void ShowStyles() {
+            Fields.DataContext = null;
+            Fields.DataContext = SharedModel.Styles;
+        }
+
+        /// <summary>
+        /// The host's texture choice when it set one, else a file picker.
+        /// </summary>
+        private void SelectTexture_Click(object sender, RoutedEventArgs e) {
+            var style = (Style)((FrameworkElement)sender).Tag;
+            string texture;
+            if (SharedModel.SelectTexture != null) {
+                texture = SharedModel.SelectTexture(style.Texture);
+            } else {
+                var dialog = new Microsoft.Win32.OpenFileDialog { Filter = "Bilder (*.png;*.jpg;*.jpeg;*.bmp)|*.png;*.jpg;*.jpeg;*.bmp" };
+                texture = dialog.ShowDialog() == true ? dialog.FileName : null;
+            }
+
+            if (string.IsNullOrEmpty(texture))
+                return;
+
+            style.Texture = texture;
+            ShowStyles();
         }
 
         public void Unloading() {
