@@ -44,7 +44,7 @@ public class ModelTests
             model.Part.Width = 2.5;
             Tracker<TrackedModel>.Destruct();
 
-            var log = Directory.GetFiles(Path.Combine(folder, "Userinput", DateTime.Now.ToString("yyyy_MM_dd")), "*.log").Single();
+            var log = Directory.GetFiles(Path.Combine(folder, "Userinput"), "*.log", SearchOption.AllDirectories).Single();
             Assert.Equal(".Name -> Rohr", File.ReadLines(log).First());
 
             var fresh = new TrackedModel();
