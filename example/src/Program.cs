@@ -39,7 +39,11 @@ namespace Produktkatalog.Example
                 HostDaldazo(katalog, window, args);
             }
 
-            return app.Run(window);
+            int exitCode = app.Run(window);
+            // The CAD host outlives its palette, so what the palette sends on close still arrives.
+            Console.WriteLine("The window is closed; press Enter to end.");
+            Console.ReadLine();
+            return exitCode;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -59,7 +63,7 @@ namespace Produktkatalog.Example
             katalog.SetScanPath(args[1]);
             katalog.SetInitObject(window);
             katalog.TextureFunction = PickTexture;
-            katalog.SetIsLoaded(true);
+            window.Loaded += (s, e) => katalog.SetIsLoaded(true);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -83,7 +87,7 @@ namespace Produktkatalog.Example
             katalog.SetOfficeStdPath(args[4]);
             katalog.SetInitObject(window);
             katalog.TextureFunction = PickTexture;
-            katalog.SetIsLoaded(true);
+            window.Loaded += (s, e) => katalog.SetIsLoaded(true);
         }
 
         /// <summary>
