@@ -19,7 +19,7 @@ public class TrackedPart : INotifyPropertyChanged
 
 public class TrackedModel : INotifyPropertyChanged
 {
-    private string name = "";
+    private string name;
     private int count;
     public string Name { get => name; set { name = value; Raise(); } }
     public int Count { get => count; set { count = value; Raise(); } }

@@ -70,9 +70,7 @@ namespace BrideBex.Common.Model
         {
             var property = obj.Item1.GetType().GetProperty(obj.Item2);
             var propertyValue = property.GetValue(obj.Item1, null);
-            // Throws if the current property value is null, since its runtime type drives the
-            // conversion.
-            var type = propertyValue.GetType();
+            var type = property.PropertyType;
 
             var list = obj.Item1 as ICollection;
             if (list != null)
@@ -102,7 +100,7 @@ namespace BrideBex.Common.Model
                 // Values that fail to parse or convert are silently skipped so replay continues.
                 try
                 {
-                    var newValue = propertyValue is Enum
+                    var newValue = type.IsEnum
                         ? Enum.Parse(type, value, true)
                         : Convert.ChangeType(value, type);
 
