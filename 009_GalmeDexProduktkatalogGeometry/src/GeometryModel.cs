@@ -78,8 +78,8 @@ namespace GalmeDex.Produktkatalog.Geometry
                     continue;
                 }
 
-                // The match is case-sensitive and runs on the full path, not only the file name.
-                if (file.Contains("Settings"))
+                // The match is case-sensitive and runs on the file name.
+                if (Path.GetFileName(file).Contains("Settings"))
                 {
                     string jsonSettings = File.ReadAllText(file);
                     try

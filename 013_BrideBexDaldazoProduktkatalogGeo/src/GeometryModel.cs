@@ -71,8 +71,8 @@ namespace BrideBex.Daldazo.Produktkatalog.Geometry
                     continue;
 
                 PRO3D pro3;
-                // Matched against the whole path, not only the file name.
-                if (path.Contains("Settings"))
+                // Matched against the file name.
+                if (Path.GetFileName(path).Contains("Settings"))
                 {
                     var jsonString = File.ReadAllText(path);
                     try
