@@ -36,7 +36,14 @@ namespace GalmeDex.Produktkatalog.UI
             InitializeComponent();
             ViewWrapper = new ViewWrapper();
 
-            Loaded += (sender, e) => insertInto.Children.Add(ViewWrapper);
+            // Loaded fires again when the palette is shown again; the wrapper is still in the panel then.
+            Loaded += (sender, e) =>
+            {
+                if (!insertInto.Children.Contains(ViewWrapper))
+                {
+                    insertInto.Children.Add(ViewWrapper);
+                }
+            };
 
             InitAllplanView();
             // This requires GetWelcomeView to return a view already during construction.
