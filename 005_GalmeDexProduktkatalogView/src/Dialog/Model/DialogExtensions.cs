@@ -45,13 +45,14 @@ public static class DialogExtensions
             if (Dialogs.Count == 0)
                 return;
 
-            // DialogView is a WPF control and must be created on the dispatcher thread.
-            Application.Current.Dispatcher.Invoke(() =>
-            {
-                var model = Dialogs.Pop();
-                var view = new DialogView(model);
+            var model = Dialogs.Pop();
+            _isDialogVisible = true;
 
-                _isDialogVisible = true;
+            // DialogView is a WPF control and must be created on the dispatcher thread. The lock
+            // does not wait for it, so the dispatcher thread can take the lock meanwhile.
+            Application.Current.Dispatcher.InvokeAsync(() =>
+            {
+                var view = new DialogView(model);
 
                 view.Closed += () =>
                 {
@@ -122,7 +123,10 @@ public static class DialogExtensions
             CancelPressed = cancel
         };
 
-        Dialogs.Push(dialogModel);
+        lock (DialogLock)
+        {
+            Dialogs.Push(dialogModel);
+        }
         ShowDialog();
     }
 }
