@@ -113,26 +113,32 @@ namespace GalmeDex.Produktkatalog.View
 
         /// <summary>
         /// Dispose calls this without awaiting it, so the POST can still be running after Dispose
-        /// returns.
+        /// returns. A failure is dropped, as nothing may reach the dispatcher while the host closes.
         /// </summary>
         private async void SendCollectedUsageData()
         {
-            // The office information is read again from file before every send.
-            UserData.BuroInfo = new BuroInformationModel();
-            await UserData.BuroInfo.ReadBuroInformationFromFile();
-
-            using (HttpClient client = new HttpClient())
+            try
             {
-                // Daten in JSON-Format umwandeln
-                string userDataJson = UserData.SerializeObject(Assembly.GetExecutingAssembly().GetName().Version.ToString());
+                // The office information is read again from file before every send.
+                UserData.BuroInfo = new BuroInformationModel();
+                await UserData.BuroInfo.ReadBuroInformationFromFile();
 
-                // Erstelle den Request mit JSON-Daten
-                StringContent content = new StringContent(userDataJson, Encoding.UTF8, "application/json");
+                using (HttpClient client = new HttpClient())
+                {
+                    // Daten in JSON-Format umwandeln
+                    string userDataJson = UserData.SerializeObject(Assembly.GetExecutingAssembly().GetName().Version.ToString());
 
-                // Anfrage senden (asynchron)
-                HttpResponseMessage response = await client.PostAsync(Environment.GetEnvironmentVariable("PRODUCT_USAGE_URL") ?? "https://api.catalog-service.example/v1/product-usage", content);
+                    // Erstelle den Request mit JSON-Daten
+                    StringContent content = new StringContent(userDataJson, Encoding.UTF8, "application/json");
 
-                string result = await response.Content.ReadAsStringAsync();
+                    // Anfrage senden (asynchron)
+                    HttpResponseMessage response = await client.PostAsync(Environment.GetEnvironmentVariable("PRODUCT_USAGE_URL") ?? "https://api.catalog-service.example/v1/product-usage", content);
+
+                    string result = await response.Content.ReadAsStringAsync();
+                }
+            }
+            catch (Exception)
+            {
             }
         }
 
@@ -158,7 +164,7 @@ namespace GalmeDex.Produktkatalog.View
 
             // The catalogue is fetched on the thread pool, so every ViewModel change inside goes
             // through the dispatcher. The ToShowMainView block below runs without waiting for this
-            // task.
+            // task; a failure is shown in an error dialog.
             Task.Run(async () =>
             {
                 await _dataClient.Initialize();
@@ -213,7 +219,7 @@ namespace GalmeDex.Produktkatalog.View
                         ViewModel.NotifyProperty(nameof(ViewModel.BackgroundImage));
                     });
                 }
-            });
+            }).ContinueWith(task => this.ShowErrorDialog("Fehler", task.Exception.InnerException.Message, () => { }), TaskContinuationOptions.OnlyOnFaulted);
 
             if (!ToShowMainView)
                 return;
@@ -351,7 +357,7 @@ namespace GalmeDex.Produktkatalog.View
         private async Task Navigate(FolderNode currentNode)
         {
             var currentNodeId = currentNode.Guid;
-            if (ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId)) == false)
+            if (Application.Current.Dispatcher.Invoke(() => ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId))) == false)
             {
                 return;
             }
@@ -379,8 +385,12 @@ namespace GalmeDex.Produktkatalog.View
             {
                 if (!string.IsNullOrEmpty(nextNode.Logo))
                 {
-                    ViewModel.LogoImage = await _dataClient.GetImage(nextNode.Logo);
-                    NotifyProperty(nameof(ViewModel.LogoImage));
+                    var logo = await _dataClient.GetImage(nextNode.Logo);
+                    Application.Current.Dispatcher.Invoke(() =>
+                    {
+                        ViewModel.LogoImage = logo;
+                        ViewModel.NotifyProperty(nameof(ViewModel.LogoImage));
+                    });
                 }
             }
             catch (Exception ex)
@@ -408,8 +418,13 @@ namespace GalmeDex.Produktkatalog.View
 
             Application.Current.Dispatcher.Invoke(() =>
             {
-                // Pops until currentNode is on top. The guard above ensures it is still in the
-                // stack, so this stops before the stack empties.
+                // Pops until currentNode is on top. Another navigation may have removed it while
+                // this one awaited the network, so the guard is checked again here.
+                if (ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId)) == false)
+                {
+                    return;
+                }
+
                 while (ViewModel.Nodes.Seek().Guid != currentNodeId)
                 {
                     ViewModel.Nodes.Pop();
