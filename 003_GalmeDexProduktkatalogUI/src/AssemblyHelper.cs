@@ -53,9 +53,9 @@ namespace GalmeDex.Produktkatalog.UI
         {
             var assemblyShortName = new AssemblyName(args.Name).Name + ".dll";
 
-            // The first path whose file name ends with the requested short name wins. The version
-            // and culture parts of args.Name are ignored.
-            var dll = referenceFiles.Where(x => x.EndsWith(assemblyShortName)).FirstOrDefault();
+            // The first path whose file name is the requested short name wins. The version and
+            // culture parts of args.Name are ignored.
+            var dll = referenceFiles.Where(x => Path.GetFileName(x) == assemblyShortName).FirstOrDefault();
 
             if (dll != null)
             {

@@ -43,7 +43,7 @@ public partial class InsertionView : UserControl, INotifyPropertyChanged
         DependencyProperty.Register("SharedModel", typeof(ProductModel), MethodInfo.GetCurrentMethod().DeclaringType,
             new PropertyMetadata((obj, args) =>
             {
-                if (obj is InsertionView view) view.NotifyProperty();
+                if (obj is InsertionView view) view.NotifyProperty(nameof(SharedModel));
             }));
 
     #endregion

@@ -32,17 +32,27 @@ namespace GalmeDex.Produktkatalog.View
 
         /// <summary>
         /// Runs for every new value, also when set by a binding; it hooks the model's Loaded and
-        /// Unloading so the common style is restored on load and written back before unload.
+        /// Unloading so the common style is restored on load and written back before unload, and
+        /// unhooks the model it replaces.
         /// </summary>
         public static readonly DependencyProperty SharedModelProperty =
             DependencyProperty.Register("SharedModel", typeof(ProductModel), MethodInfo.GetCurrentMethod().DeclaringType, new PropertyMetadata((obj, args) =>
             {
                 if (obj is StyleView view)
                 {
-                    // The new value must not be null, as it is dereferenced here.
-                    view.SharedModel.Loaded += view.Model_Loaded;
-                    view.SharedModel.Unloading += view.Unloading;
-                    view.NotifyProperty();
+                    if (args.OldValue is ProductModel oldModel)
+                    {
+                        oldModel.Loaded -= view.Model_Loaded;
+                        oldModel.Unloading -= view.Unloading;
+                    }
+
+                    if (view.SharedModel != null)
+                    {
+                        view.SharedModel.Loaded += view.Model_Loaded;
+                        view.SharedModel.Unloading += view.Unloading;
+                    }
+
+                    view.NotifyProperty(nameof(SharedModel));
                 }
             }));
 
