@@ -60,7 +60,7 @@ public class ModelTests
     }
 
     [Fact]
-    public void DoubleHelperParsesItsInputByItsRules()
+    public void DoubleHelperParsesAndFormatsByItsRules()
     {
         var helper = new DoubleHelper();
 
@@ -69,6 +69,7 @@ public class ModelTests
         Assert.Equal(0d, helper.ConvertBack("", null));
         Assert.Equal('-', helper.ConvertBack("-", null));
         Assert.Equal(0d, helper.ConvertBack("abc", null));
+        Assert.Equal("1’234.50", new DoubleHelper { StringFormat = "0:#,0.00" }.Convert(1234.5));
     }
 
     [Fact]

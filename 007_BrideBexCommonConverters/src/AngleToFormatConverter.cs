@@ -62,7 +62,11 @@ namespace BrideBex.Common.Converters
             }
 
             obj = obj.Replace(",", ".");
-            double.TryParse(obj, NumberStyles.Any, CultureInfo.InvariantCulture, out double angle);
+            // Unparsable text leaves the stored angle unchanged.
+            if (!double.TryParse(obj, NumberStyles.Any, CultureInfo.InvariantCulture, out double angle))
+            {
+                return Binding.DoNothing;
+            }
 
             return CutToRange(angle);
         }

@@ -112,8 +112,13 @@ namespace BrideBex.Common.Converters
 
         public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
         {
-            // The cast throws when the helper returns the minus character for a lone "-".
-            double parameterValue = (double)doubleHelper.ConvertBack(value, culture);
+            // The helper returns the minus character for a lone "-"; the source is then left as it
+            // is, so typing can continue.
+            if (doubleHelper.ConvertBack(value, culture) is not double parameterValue)
+            {
+                return Binding.DoNothing;
+            }
+
             return Limit(parameterValue);
         }
 

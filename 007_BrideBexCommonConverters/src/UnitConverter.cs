@@ -52,10 +52,10 @@ namespace BrideBex.Common.Converters
         {
             var newValue = 0d;
 
-            // Only whole numbers convert; decimal input shows as 0 in the target format.
-            if (int.TryParse(value.ToString(), out int intValue))
+            // A null or unparsable value shows as 0 in the target format.
+            if (double.TryParse(value?.ToString(), out double doubleValue))
             {
-                newValue = intValue;
+                newValue = doubleValue;
                 newValue *= fromAttribute.Rate;
                 newValue /= toAttribute.Rate;
             }

@@ -62,7 +62,7 @@ namespace BrideBex.Common.Converters.Helpers
         /// <summary>
         /// Shared by all instances.
         /// </summary>
-        private static CultureInfo swissCulture = new CultureInfo("ch-DE");
+        private static CultureInfo swissCulture = new CultureInfo("de-CH");
 
         #endregion
 
