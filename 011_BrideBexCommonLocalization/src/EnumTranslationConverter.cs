@@ -37,8 +37,8 @@ namespace BrideBex.Common.Localization
                 return s;
             }
 
-            // Yields the table entry itself, not a string.
-            return Translation[s];
+            // The entry's text, which ConvertBack maps back to the value.
+            return Translation[s].Translation;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -25,16 +25,16 @@ namespace BrideBex.Common.Localization
 
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            // Anything that is not a string becomes null here, so without a table non-string input
-            // shows as nothing.
+            // Anything that is not a string becomes null here, so non-string input shows as
+            // nothing.
             var s = value as string;
 
-            if (Translation == null)
+            if (Translation == null || s == null)
             {
                 return s;
             }
 
-            return Translation[s];
+            return Translation[s].Translation;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
