@@ -53,10 +53,14 @@ namespace BrideBex.Common.Settings
   private RegistryKey GetParentKey()
   {
   // Opens the current user's Software key for writing; each entry in keys becomes a nested subkey,
-  // created if absent.
-  RegistryKey subKey = Registry.CurrentUser.OpenSubKey("Software", true).CreateSubKey(COMPANY_NAME);
+  // created if absent. Every key above the last is closed once its subkey is open.
+  using RegistryKey softwareKey = Registry.CurrentUser.OpenSubKey("Software", true);
+  RegistryKey subKey = softwareKey.CreateSubKey(COMPANY_NAME);
   foreach (string key in this.keys)
+  {
+  using RegistryKey parent = subKey;
   subKey = subKey.CreateSubKey(key);
+  }
   return subKey;
   }
   /// <summary>

@@ -70,7 +70,11 @@ namespace BrideBex.Common.Model
             bool preUpdateValue = ignoreUpdate;
             this.ignoreUpdate = true;
             Value = newValue;
-            BackgroundColor = backgroundColor;
+            // Without a brush the current background stays.
+            if (backgroundColor != null)
+            {
+                BackgroundColor = backgroundColor;
+            }
             this.ignoreUpdate = preUpdateValue;
         }
 
