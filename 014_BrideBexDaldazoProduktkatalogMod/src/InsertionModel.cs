@@ -53,6 +53,10 @@ namespace BrideBex.Daldazo.Produktkatalog.Model
         dictSet[i] = new HashSet<int>(insertionSettings.AvaliblePoints[i]);
       ObjectInsertionOptions.SetAllValidPoints(dictSet);
 
+      // Without two default points, the points chosen from the valid sets stay.
+      if (insertionSettings.Default == null || insertionSettings.Default.Count < 2)
+        return;
+
       ObjectInsertionOptions.FrontDropPointInt = insertionSettings.Default[1];
       // Points count from 1 in groups of three. For example, Default[1] = 5 gives group (5-1)/3 =
       // 1 and base 1*3+1 = 4. With Default[0] = 2, SideDropPointInt becomes 6.
