@@ -51,15 +51,17 @@ namespace BrideBex.Daldazo.Produktkatalog.View.Dialog.Model
 				if (Dialogs.Count == 0)
 					return;
 
+				DialogModel model = Dialogs.Pop();
+				// The flag is set before the view is shown, so a nested ShowDialog returns
+				// instead of popping a second dialog.
+				_isDialogVisible = true;
+
 				// The view is created on the UI thread because WPF controls belong to the thread
-				// that made them.
-				System.Windows.Application.Current.Dispatcher.Invoke(() =>
+				// that made them. The lock does not wait for it, so the UI thread can take the lock
+				// meanwhile.
+				System.Windows.Application.Current.Dispatcher.InvokeAsync(() =>
 				{
-					DialogModel model = Dialogs.Pop();
 					DialogView view = new DialogView(model);
-					// The flag is set before the view is shown, so a nested ShowDialog returns
-					// instead of popping a second dialog.
-					_isDialogVisible = true;
 					view.Closed += () =>
 					{
 						model.Closed?.Invoke();
@@ -127,7 +129,10 @@ namespace BrideBex.Daldazo.Produktkatalog.View.Dialog.Model
 				CancelPressed = cancel,
 			};
 
-			Dialogs.Push(model);
+			lock (DialogLock)
+			{
+				Dialogs.Push(model);
+			}
 			ShowDialog();
 		}
 	}
