@@ -527,8 +527,8 @@ namespace GalmeDex.Produktkatalog.View
         }
 
         /// <summary>
-        /// WaitForExit blocks this thread until the installer ends. For a mandatory update the
-        /// blocking dialog is left open.
+        /// Waits for the installer without blocking the UI thread; a failure is shown in an error
+        /// dialog. For a mandatory update the blocking dialog is left open.
         /// </summary>
         private async void UpdatePlugin(ReleaseTag tag,bool isMandatory)
         {
@@ -536,7 +536,11 @@ namespace GalmeDex.Produktkatalog.View
             {
                 this.ShowBlockingDialog("Downloading", "Downloading update");
                 var installerProcess = await pluginManagerClient.DownloadAndInstall(tag, null);
-                installerProcess.WaitForExit();
+                await installerProcess.WaitForExitAsync();
+            }
+            catch (Exception ex)
+            {
+                this.ShowErrorDialog("Fehler", ex.Message, () => { });
             }
             finally
             {

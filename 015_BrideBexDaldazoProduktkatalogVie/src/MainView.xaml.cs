@@ -56,7 +56,7 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
 
     /// <summary>
     /// Does nothing unless isLoaded is true and ScanPath is set. Each call creates a new data
-    /// client, clears the node chain and reloads from scratch.
+    /// client, clears the node chain and reloads from scratch; a failed load shows an error dialog.
     /// </summary>
     public void SetIsLoaded(bool isLoaded)
     {
@@ -103,7 +103,7 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
                     this.ViewModel.NotifyProperty(nameof(ViewModel.BackgroundImage));
                 });
             }
-        });
+        }).ContinueWith(task => this.ShowErrorDialog("Fehler", task.Exception.InnerException.Message, () => { }), TaskContinuationOptions.OnlyOnFaulted);
         this.ProduktModel.SelectTexture = this.SelectTexture;
 
         // These run right after the background load starts, without waiting for it to finish.
@@ -190,7 +190,8 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
         GlobalEventHandler.RegisterEvents();
         DialogExtensions.Init(this);
         
-        // FrameworkElement_OnLoaded repeats Init and this check every time the control is loaded.
+        // FrameworkElement_OnLoaded repeats Init and this call every time the control is loaded;
+        // the check itself runs once.
         CheckPluginUpdate();
     }
 
@@ -219,7 +220,7 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
     private async Task Navigate(FolderNode currentNode)
     {
         var currentNodeId = currentNode.Guid;
-        if (!ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId))) { return; }
+        if (!Application.Current.Dispatcher.Invoke(() => ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId)))) { return; }
         var nextNode = await this._dataClient.GetNode(currentNode.SelectedOption.ToString());
 
         // Image loading errors are swallowed, which leaves BitmapImage unset.
@@ -258,6 +259,8 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
             {
                 // Changing an earlier choice discards all deeper levels. For example, with the
                 // chain A,B,C and B changed, C is popped and the new node goes on top of B.
+                // Another navigation may have removed the node meanwhile; then this one is dropped.
+                if (!ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId))) { return; }
                 while (ViewModel.Nodes.Seek().Guid != currentNodeId) { ViewModel.Nodes.Pop(); }
                 this.PushNode(nextNode);
             }
@@ -314,8 +317,11 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
         CheckPluginUpdate();
     }
 
+    private bool isUpdateChecked;
     public void CheckPluginUpdate()
     {
+        if (isUpdateChecked) { return; }
+        isUpdateChecked = true;
         Task.Run(async () =>
         {
             bool isLatest = await pluginManagerClient.IsLatestVersion(currentVersion, releaseTag);
@@ -353,7 +359,11 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
             this.ShowBlockingDialog("Downloading", "Downloading update");
 
             System.Diagnostics.Process installerProcess = await pluginManagerClient.DownloadAndInstall(tag);
-            installerProcess.WaitForExit();
+            await installerProcess.WaitForExitAsync();
+        }
+        catch (Exception ex)
+        {
+            this.ShowErrorDialog("Fehler", ex.Message, () => { });
         }
         finally
         {
