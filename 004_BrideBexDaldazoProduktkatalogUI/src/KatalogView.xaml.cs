@@ -50,10 +50,12 @@ namespace BrideBex.Daldazo.Produktkatalog.UI
 
 
             ViewWrapper = new ViewWrapper();
-            // The wrapper joins the visual tree only once the panel has loaded.
+            // The wrapper joins the visual tree only once the panel has loaded. Loaded fires again
+            // when the panel is shown again, with the wrapper still in it.
             Loaded += (object sender, RoutedEventArgs e) =>
             {
-                insertInto.Children.Add(this.ViewWrapper);
+                if (!insertInto.Children.Contains(this.ViewWrapper))
+                    insertInto.Children.Add(this.ViewWrapper);
             };
 
             InitAllplanView();

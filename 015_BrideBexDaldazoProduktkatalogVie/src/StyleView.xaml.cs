@@ -17,12 +17,20 @@ namespace BrideBex.Daldazo.Produktkatalog.View {
         public static readonly DependencyProperty SharedModelProperty =
             DependencyProperty.Register("SharedModel", typeof(ProductModel), MethodInfo.GetCurrentMethod().DeclaringType, new PropertyMetadata((obj, args) => {
                 // This callback runs on every value change, also when a binding sets the property
-                // and the CLR setter is skipped, so the event wiring belongs here.
+                // and the CLR setter is skipped, so the event wiring belongs here. The model replaced
+                // is unhooked, and a null value hooks nothing.
                 if (!(obj is StyleView view))
                     return;
 
-                view.SharedModel.Loaded += view.Model_Loaded;
-                view.SharedModel.Unloading += view.Unloading;
+                if (args.OldValue is ProductModel oldModel) {
+                    oldModel.Loaded -= view.Model_Loaded;
+                    oldModel.Unloading -= view.Unloading;
+                }
+
+                if (view.SharedModel != null) {
+                    view.SharedModel.Loaded += view.Model_Loaded;
+                    view.SharedModel.Unloading += view.Unloading;
+                }
                 view.NotifyProperty("SharedModel");
             }));
 
