@@ -1,4 +1,5 @@
 using BrideBex.Daldazo.Produktkatalog.Client.Models;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 
 namespace BrideBex.Daldazo.Produktkatalog.Data
@@ -8,7 +9,7 @@ namespace BrideBex.Daldazo.Produktkatalog.Data
     /// </summary>
     public class MemoryCache
     {
-        private readonly IDictionary<string, FolderNode> _cache = new Dictionary<string, FolderNode>();
+        private readonly IDictionary<string, FolderNode> _cache = new ConcurrentDictionary<string, FolderNode>();
 
         public MemoryCache() { }
 
@@ -23,11 +24,11 @@ namespace BrideBex.Daldazo.Produktkatalog.Data
         }
 
         /// <summary>
-        /// Dictionary.Add throws on a duplicate key, so callers check IsCached before storing.
+        /// Two overlapping loads of one key both store; the later one replaces the earlier.
         /// </summary>
         public void Store(string key, FolderNode model)
         {
-            _cache.Add(key, model);
+            _cache[key] = model;
         }
     }
 }

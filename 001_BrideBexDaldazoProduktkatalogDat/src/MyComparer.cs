@@ -27,10 +27,14 @@ namespace BrideBex.Daldazo.Produktkatalog.Data
                     {
                         if (aa[i].Groups[0].Value != bb[i].Groups[0].Value)
                         {
-                            // The first differing digit run decides, e.g. "A10" vs "A9" compares
-                            // 10 to 9 and returns positive; int.Parse throws on runs beyond int
-                            // range.
-                            return int.Parse(aa[i].Groups[0].Value).CompareTo(int.Parse(bb[i].Groups[0].Value));
+                            // The first digit run of another number decides, e.g. "A10" vs "A9"
+                            // compares 10 to 9 and returns positive; runs such as "02" and "2" go
+                            // on to the string comparison. int.Parse throws on runs beyond int range.
+                            var result = int.Parse(aa[i].Groups[0].Value).CompareTo(int.Parse(bb[i].Groups[0].Value));
+                            if (result != 0)
+                            {
+                                return result;
+                            }
                         }
                     }
                 }

@@ -57,9 +57,11 @@ namespace GalmeDex.Produktkatalog.Geometry
 
         private void LoadGeometryFromFile()
         {
-            // Cleared before the folder check, so a missing folder leaves no parts from the
-            // previous path.
+            // Cleared before the folder check, so a missing folder leaves no parts or settings from
+            // the previous path.
             GeometryComponents.Clear();
+            HasSettings = false;
+            GeometrySettings = new GeometrySettings();
 
             if (!Directory.Exists(ResultPath))
             {
@@ -67,8 +69,6 @@ namespace GalmeDex.Produktkatalog.Geometry
             }
 
             string[] geoFiles = Directory.GetFiles(ResultPath);
-            HasSettings = false;
-            GeometrySettings = new GeometrySettings();
             foreach (var file in geoFiles)
             {
                 string extension = Path.GetExtension(file);

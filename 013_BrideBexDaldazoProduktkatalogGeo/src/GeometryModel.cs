@@ -55,14 +55,13 @@ namespace BrideBex.Daldazo.Produktkatalog.Geometry
         private void LoadGeometryFromFile()
         {
             GeometryComponents.Clear();
-            // Components are cleared even when the folder is missing; settings are reset only
-            // after it is found.
+            // Components and settings are reset even when the folder is missing.
+            HasSettings = false;
+            GeometrySettings = new GeometrySettings();
             if (!Directory.Exists(ResultPath))
                 return;
             string[] pro3Files = Directory.GetFiles(ResultPath);
 
-            HasSettings = false;
-            GeometrySettings = new GeometrySettings();
 
             foreach (string path in pro3Files)
             {
