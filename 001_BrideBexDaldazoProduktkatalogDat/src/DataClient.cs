@@ -141,14 +141,14 @@ namespace BrideBex.Daldazo.Produktkatalog.Data
             }
 
             var directories = IO.Directory.GetDirectories(itemPath);
-            var sorter = new MyComparer();
+            var sorter = new NaturalOrderComparer();
             // Subfolders are the options, sorted with numeric awareness; the download folder is
             // hidden so temporary files never appear as options.
             model.Options = directories
                 .Select(x => new Option() 
                 { 
                     Display = new IO.DirectoryInfo(x).Name, 
-                    Id = x.ToString() 
+                    Id = x
                 })
                 .Where(x => !DOWNLOAD_FOLDER.Equals(x.Display))
                 .OrderBy(n => (object)n.Display, sorter);

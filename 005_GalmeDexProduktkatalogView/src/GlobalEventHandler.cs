@@ -41,7 +41,7 @@ namespace GalmeDex.Produktkatalog.View
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.GotFocusEvent, new RoutedEventHandler(TextBox_GotFocus));
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.KeyUpEvent, new RoutedEventHandler(TextBox_KeyUpEvent));
             // dropdown menus
-            EventManager.RegisterClassHandler(typeof(ComboBox), UIElement.MouseLeftButtonUpEvent, new RoutedEventHandler(TextBox_MouseUpEvent));
+            EventManager.RegisterClassHandler(typeof(ComboBox), UIElement.MouseLeftButtonUpEvent, new RoutedEventHandler(ComboBox_MouseUpEvent));
             // fixes mouse click in input field
             EventManager.RegisterClassHandler(typeof(TextBox), UIElement.GotMouseCaptureEvent, new RoutedEventHandler(OnGotMouseCapture), true);
         }
@@ -104,9 +104,9 @@ namespace GalmeDex.Produktkatalog.View
         /// Any left-button release on a ComboBox toggles its drop-down, including one on the text
         /// area.
         /// </summary>
-        private static void TextBox_MouseUpEvent(object sender, RoutedEventArgs e)
+        private static void ComboBox_MouseUpEvent(object sender, RoutedEventArgs e)
         {
-            if (e is not MouseEventArgs mouseEventArgs)
+            if (e is not MouseEventArgs)
             {
                 return;
             }

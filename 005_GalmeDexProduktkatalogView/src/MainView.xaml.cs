@@ -282,7 +282,7 @@ namespace GalmeDex.Produktkatalog.View
             Application.Current.Dispatcher.Invoke(() =>
            {
                ViewModel.Nodes.Add(node);
-               ViewModel.ActiveNode = ViewModel.Nodes.Seek();
+               ViewModel.ActiveNode = ViewModel.Nodes.Peek();
                ViewModel.NotifyProperty(nameof(ViewModel.ActiveNode));
            });
         }
@@ -425,7 +425,7 @@ namespace GalmeDex.Produktkatalog.View
                     return;
                 }
 
-                while (ViewModel.Nodes.Seek().Guid != currentNodeId)
+                while (ViewModel.Nodes.Peek().Guid != currentNodeId)
                 {
                     ViewModel.Nodes.Pop();
                 }

@@ -12,7 +12,7 @@ namespace GalmeDex.Produktkatalog.View
     {
         public T Pop()
         {
-            T node = Seek();
+            T node = Peek();
             this.RemoveAt(this.Count - 1);
             return node;
         }
@@ -26,7 +26,7 @@ namespace GalmeDex.Produktkatalog.View
         /// Returns the top without removing it. On an empty stack this throws
         /// IndexOutOfRangeException, and so does Pop.
         /// </summary>
-        public T Seek()
+        public T Peek()
         {
             if (this.Count == 0)
                 throw new IndexOutOfRangeException();

@@ -65,7 +65,7 @@ namespace BrideBex.Common.Allplan.InsertionOptions
                 foreach (int pos in up.Value)
                 {
                     FrontDropPointInt = pos;
-                    SideDropPointInt = FindAvalibleSidePoint(SideDropPointInt);
+                    SideDropPointInt = FindAvailableSidePoint(SideDropPointInt);
                 }
             }
             NotifyProperty("FrontDropPoint");
@@ -103,8 +103,8 @@ namespace BrideBex.Common.Allplan.InsertionOptions
                     NotifyProperty("FrontDropPointInt");
                     // This must run after frontDropPoint is stored, because side validity is
                     // checked against the new front point.
-                    if (SideDropPointInt != FindAvalibleSidePoint(SideDropPointInt)){
-                        SideDropPointInt = FindAvalibleSidePoint(SideDropPointInt);
+                    if (SideDropPointInt != FindAvailableSidePoint(SideDropPointInt)){
+                        SideDropPointInt = FindAvailableSidePoint(SideDropPointInt);
                     }
                 }
             }
@@ -155,7 +155,7 @@ namespace BrideBex.Common.Allplan.InsertionOptions
         /// then the first valid index from 1 to 9. If none is valid, the value is returned
         /// unchanged.
         /// </summary>
-        private int FindAvalibleSidePoint(int value)
+        private int FindAvailableSidePoint(int value)
         {
             if (SidePointValid(value))
                 return value;

@@ -38,19 +38,19 @@ namespace BrideBex.Daldazo.Produktkatalog.Model
     /// <summary>
     /// The <see cref="Dichtung" model />
     /// </summary>
-    public Style DichtingStyle
+    public Style DichtungStyle
     {
-      get => dichtingStyle;
+      get => dichtungStyle;
       set
       {
-        if (Equals(dichtingStyle, value))
+        if (Equals(dichtungStyle, value))
           return;
 
-        dichtingStyle = value;
-        RaisePropertyChanged(new PropertyChangedEventArgs(nameof(DichtingStyle)));
+        dichtungStyle = value;
+        RaisePropertyChanged(new PropertyChangedEventArgs(nameof(DichtungStyle)));
       }
     }
-    private Style dichtingStyle = new Style();
+    private Style dichtungStyle = new Style();
 
     protected void RaisePropertyChanged(PropertyChangedEventArgs eventArgs)
     {

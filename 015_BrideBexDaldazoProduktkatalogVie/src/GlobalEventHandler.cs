@@ -47,7 +47,7 @@ namespace BrideBex.Daldazo.Produktkatalog.View
       EventManager.RegisterClassHandler(typeof(TextBox), UIElement.GotFocusEvent, new RoutedEventHandler(TextBox_GotFocus));
       EventManager.RegisterClassHandler(typeof(TextBox), UIElement.KeyUpEvent, new RoutedEventHandler(TextBox_KeyUpEvent));
       // Registered on ComboBox: one click toggles the drop-down.
-      EventManager.RegisterClassHandler(typeof(ComboBox), UIElement.MouseLeftButtonUpEvent, new RoutedEventHandler(TextBox_MouseUpEvent));
+      EventManager.RegisterClassHandler(typeof(ComboBox), UIElement.MouseLeftButtonUpEvent, new RoutedEventHandler(ComboBox_MouseUpEvent));
 
       // The true flag makes this run even after the TextBox has marked the event handled, so a
       // click still selects all the text.
@@ -67,25 +67,25 @@ namespace BrideBex.Daldazo.Produktkatalog.View
 
     private static void TextBox_KeyUpEvent(object sender, RoutedEventArgs e)
     {
-      if(e is not KeyEventArgs a) return;
-      if(!UPDATE_KEYS.Contains(a.Key)) return;
+      if(e is not KeyEventArgs keyEventArgs) return;
+      if(!UPDATE_KEYS.Contains(keyEventArgs.Key)) return;
 
       var textbox = sender as TextBox;
       if(textbox is null) return;
 
       try
       {
-        if(a.Key == Key.Return)
+        if(keyEventArgs.Key == Key.Return)
         {
             // This is null when Text has no binding. Enter then does nothing.
-            var be = textbox.GetBindingExpression(TextBox.TextProperty);
-            if (be != null)
+            var bindingExpression = textbox.GetBindingExpression(TextBox.TextProperty);
+            if (bindingExpression != null)
             {
-                be.UpdateSource();
+                bindingExpression.UpdateSource();
             }
         }
 
-        else if(a.Key == Key.Escape)
+        else if(keyEventArgs.Key == Key.Escape)
         {
           textbox.MoveFocus(new TraversalRequest(FocusNavigationDirection.Next));
         }
@@ -95,9 +95,9 @@ namespace BrideBex.Daldazo.Produktkatalog.View
       }
     }
 
-    private static void TextBox_MouseUpEvent(object sender, RoutedEventArgs e)
+    private static void ComboBox_MouseUpEvent(object sender, RoutedEventArgs e)
     {
-      if(e is not MouseEventArgs a) return;
+      if(e is not MouseEventArgs) return;
 
       var comboBox = sender as ComboBox;
       if(comboBox is null) return;

@@ -120,7 +120,7 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
         Application.Current.Dispatcher.Invoke(() =>
         {
             this.ViewModel.Nodes.Add(node);
-            this.ViewModel.ActiveNode = this.ViewModel.Nodes.Seek();
+            this.ViewModel.ActiveNode = this.ViewModel.Nodes.Peek();
             this.ViewModel.NotifyProperty(nameof(ViewModel.ActiveNode));
         });
 
@@ -261,7 +261,7 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
                 // chain A,B,C and B changed, C is popped and the new node goes on top of B.
                 // Another navigation may have removed the node meanwhile; then this one is dropped.
                 if (!ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId))) { return; }
-                while (ViewModel.Nodes.Seek().Guid != currentNodeId) { ViewModel.Nodes.Pop(); }
+                while (ViewModel.Nodes.Peek().Guid != currentNodeId) { ViewModel.Nodes.Pop(); }
                 this.PushNode(nextNode);
             }
 

@@ -9,8 +9,8 @@ namespace BrideBex.Daldazo.Produktkatalog.View
 
     public T Pop()
     {
-      // Seek throws on an empty stack, so Pop removes nothing then.
-      T val = Seek();
+      // Peek throws on an empty stack, so Pop removes nothing then.
+      T val = Peek();
       RemoveAt(Count - 1);
       return val;
 
@@ -21,7 +21,7 @@ namespace BrideBex.Daldazo.Produktkatalog.View
       Add(item);
     }
 
-    public T Seek()
+    public T Peek()
     {
       if (Count == 0)
       {

@@ -56,7 +56,7 @@ namespace BrideBex.Daldazo.Produktkatalog.View {
             ModelHelper<Style>.Update(SharedModel.Styles.RohrStyle, LoadStyle("RohrStyle"));
             // Region names are the registry keys and must match those in Unloading, or saved
             // styles are not found on the next load.
-            ModelHelper<Style>.Update(SharedModel.Styles.DichtingStyle, LoadStyle("DichtungStyle"));
+            ModelHelper<Style>.Update(SharedModel.Styles.DichtungStyle, LoadStyle("DichtungStyle"));
             ShowStyles();
         }
 
@@ -90,7 +90,7 @@ namespace BrideBex.Daldazo.Produktkatalog.View {
 
         public void Unloading() {
             StoreStyle("RohrStyle", SharedModel.Styles.RohrStyle);
-            StoreStyle("DichtungStyle", SharedModel.Styles.DichtingStyle);
+            StoreStyle("DichtungStyle", SharedModel.Styles.DichtungStyle);
         }
 
         /// <summary>

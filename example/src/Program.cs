@@ -51,7 +51,7 @@ namespace Produktkatalog.Example
         {
             var view = katalog.ViewModel;
             void Insert() => PrintInsertion(view.ProduktModel.Geometry.GeometryComponents, view.ProduktModel.InsertionOffset,
-                ("Rohr", view.ProduktModel.Styles.RohrStyle), ("Dichtung", view.ProduktModel.Styles.DichtingStyle));
+                ("Rohr", view.ProduktModel.Styles.RohrStyle), ("Dichtung", view.ProduktModel.Styles.DichtungStyle));
 
             view.TitleChanged += title => window.Dispatcher.Invoke(() => window.Title = title);
             view.GenerateGeometry += Insert;

@@ -59,7 +59,7 @@ public partial class DialogView : UserControl
         Closed?.Invoke();
     }
 
-    private void TextBlock_RequestNavigate(object sender, RequestNavigateEventArgs e)
+    private void Hyperlink_RequestNavigate(object sender, RequestNavigateEventArgs e)
     {
         Process.Start(new ProcessStartInfo(e.Uri.AbsoluteUri)
         {

@@ -65,32 +65,32 @@ public static class DialogExtensions
         }
     }
 
-    public static void ShowInfoDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+    public static void ShowInfoDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
     {
         ShowDialog(DialogModelType.INFO, title, description, ok: ok, cancel :cancel);
     }
 
-    public static void ShowWarningDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+    public static void ShowWarningDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
     {
         ShowDialog(DialogModelType.WARNING, title, description, ok: ok, cancel: cancel);
     }
 
-    public static void ShowWarningDialogWithLink(this MainView e, string title, string description, string link, string linkTag, System.Action ok, System.Action cancel = null)
+    public static void ShowWarningDialogWithLink(this MainView view, string title, string description, string link, string linkTag, System.Action ok, System.Action cancel = null)
     {
         ShowDialog(DialogModelType.WARNING, title, description, link, linkTag, ok: ok, cancel :cancel);
     }
 
-    public static void ShowErrorDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+    public static void ShowErrorDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
     {
         ShowDialog(DialogModelType.ERROR, title, description, ok: ok, cancel :cancel);
     }
 
-    public static void ShowFatalDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+    public static void ShowFatalDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
     {
         ShowDialog(DialogModelType.FATAL, title, description, ok: ok, cancel: cancel);
     }
 
-    public static void ShowSuccessDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+    public static void ShowSuccessDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
     {
         ShowDialog(DialogModelType.SUCCESS, title, description, ok: ok, cancel :cancel);
     }
@@ -98,7 +98,7 @@ public static class DialogExtensions
     /// <summary>
     /// No ok or cancel action, so both buttons are hidden; only HideDialog removes this dialog.
     /// </summary>
-    public static void ShowBlockingDialog(this MainView e, string title, string description)
+    public static void ShowBlockingDialog(this MainView view, string title, string description)
     {
         ShowDialog(DialogModelType.BLOCKING, title, description);
     }
@@ -106,7 +106,7 @@ public static class DialogExtensions
     /// <summary>
     /// Clears the visible state even when no dialog is shown, then shows the next pending one.
     /// </summary>
-    public static void HideDialog(this MainView e)
+    public static void HideDialog(this MainView view)
     {
         CloseDialog();
     }

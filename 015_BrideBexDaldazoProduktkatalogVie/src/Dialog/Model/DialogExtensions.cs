@@ -73,27 +73,27 @@ namespace BrideBex.Daldazo.Produktkatalog.View.Dialog.Model
 		}
 
 
-		public static void ShowInfoDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+		public static void ShowInfoDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
 		{
 			ShowDialog(DialogModelType.INFO, title, description, ok, cancel);
 		}
 
-		public static void ShowWarningDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+		public static void ShowWarningDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
 		{
 			ShowDialog(DialogModelType.WARNING, title, description, ok, cancel);
 		}
 
-		public static void ShowErrorDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+		public static void ShowErrorDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
 		{
 			ShowDialog(DialogModelType.ERROR, title, description, ok, cancel);
 		}
 
-		public static void ShowFatalDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+		public static void ShowFatalDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
 		{
 			ShowDialog(DialogModelType.FATAL, title, description, ok, cancel);
 		}
 
-		public static void ShowSuccessDialog(this MainView e, string title, string description, System.Action ok, System.Action cancel = null)
+		public static void ShowSuccessDialog(this MainView view, string title, string description, System.Action ok, System.Action cancel = null)
 		{
 			ShowDialog(DialogModelType.SUCCESS, title, description, ok, cancel);
 		}
@@ -101,7 +101,7 @@ namespace BrideBex.Daldazo.Produktkatalog.View.Dialog.Model
 		/// <summary>
 		/// With no callbacks, both buttons are hidden. Only HideDialog closes this dialog.
 		/// </summary>
-		public static void ShowBlockingDialog(this MainView e, string title, string description)
+		public static void ShowBlockingDialog(this MainView view, string title, string description)
 		{
 			ShowDialog(DialogModelType.BLOCKING, title, description); ;
 		}
@@ -110,7 +110,7 @@ namespace BrideBex.Daldazo.Produktkatalog.View.Dialog.Model
 		/// Neither the OK or Cancel callback nor model.Closed runs here. The next waiting dialog is
 		/// shown, even if none was visible.
 		/// </summary>
-		public static void HideDialog(this MainView e)
+		public static void HideDialog(this MainView view)
 		{
 			CloseDialog();
 		}
