@@ -13,18 +13,18 @@ namespace BrideBex.Common.Settings
   {
   public static T SetDefaultValues(T settings)
   {
-  foreach (PropertyInfo propertyInfo in ((IEnumerable<PropertyInfo>) typeof (T).GetProperties()).Where<PropertyInfo>((Func<PropertyInfo, bool>) (x => Attribute.IsDefined((MemberInfo) x, typeof (DefaultValueAttribute)))).ToArray<PropertyInfo>())
+  foreach (PropertyInfo propertyInfo in typeof (T).GetProperties().Where(x => Attribute.IsDefined(x, typeof (DefaultValueAttribute))).ToArray())
   {
   object[] customAttributes = propertyInfo.GetCustomAttributes(typeof (DefaultValueAttribute), false);
   if (customAttributes.Length != 0)
   {
-  object obj = propertyInfo.GetValue((object) (T) settings, (object[]) null);
-  if (obj == null)
+  object value = propertyInfo.GetValue(settings, null);
+  if (value == null)
   {
   // Only the first attribute is used; its value is assigned as is, with no conversion to the
   // property type.
-  DefaultValueAttribute valueAttribute = (DefaultValueAttribute) ((IEnumerable<object>) customAttributes).First<object>();
-  propertyInfo.SetValue((object) (T) settings, valueAttribute.Value, (object[]) null);
+  DefaultValueAttribute valueAttribute = (DefaultValueAttribute) customAttributes.First();
+  propertyInfo.SetValue(settings, valueAttribute.Value, null);
   }
   }
   }

@@ -13,13 +13,13 @@ namespace BrideBex.Common.Settings
   {
   // A missing file deserializes from an empty object, so Load still returns an instance whose
   // defaults are then applied.
-  string empty = "{}";
+  string json = "{}";
   if (File.Exists(this.path))
   {
   using (StreamReader streamReader = new StreamReader(this.path))
-  empty = streamReader.ReadToEnd();
+  json = streamReader.ReadToEnd();
   }
-  return DefaultValueUtil<T>.SetDefaultValues(JsonConvert.DeserializeObject<T>(empty));
+  return DefaultValueUtil<T>.SetDefaultValues(JsonConvert.DeserializeObject<T>(json));
   }
   public void Save(T settings)
   {
@@ -27,7 +27,7 @@ namespace BrideBex.Common.Settings
   // StreamWriter fails if the folder is absent, so the directory is created first.
   if (!fileInfo.Directory.Exists)
   Directory.CreateDirectory(fileInfo.Directory.FullName);
-  string json = JsonConvert.SerializeObject((object) settings);
+  string json = JsonConvert.SerializeObject(settings);
   using (StreamWriter streamWriter = new StreamWriter(this.path))
   streamWriter.Write(json);
   }

@@ -20,33 +20,32 @@ namespace BrideBex.Common.Settings
   }
   public T Load()
   {
-  T obj1 = new T();
+  T settings = new T();
   foreach (System.Reflection.PropertyInfo property in typeof (T).GetProperties())
   {
-  if (!Attribute.IsDefined((System.Reflection.MemberInfo) property, typeof (SettingsIgnoreAttribute)))
+  if (!Attribute.IsDefined(property, typeof (SettingsIgnoreAttribute)))
   {
   // Values are read as stored and converted from their string form; a property with no registry
   // value keeps the constructor's value.
-  object obj2 = this.parentKey.GetValue(property.Name);
-  if (obj2 != null)
+  object storedValue = this.parentKey.GetValue(property.Name);
+  if (storedValue != null)
   {
-  object obj3 = this.ToType(property.PropertyType, obj2.ToString());
-  property.SetValue((object) (T) obj1, obj3, (object[]) null);
+  object value = this.ToType(property.PropertyType, storedValue.ToString());
+  property.SetValue(settings, value, null);
   }
   }
   }
-  T settings = DefaultValueUtil<T>.SetDefaultValues(obj1);
-  return settings;
+  return DefaultValueUtil<T>.SetDefaultValues(settings);
   }
   public void Save(T settings)
   {
   foreach (System.Reflection.PropertyInfo property in typeof (T).GetProperties())
   {
-  if (!Attribute.IsDefined((System.Reflection.MemberInfo) property, typeof (SettingsIgnoreAttribute)))
+  if (!Attribute.IsDefined(property, typeof (SettingsIgnoreAttribute)))
   {
-  object obj = property.GetValue((object) (T) settings, (object[]) null);
-  if (obj != null)
-  this.parentKey.SetValue(property.Name, obj is double number ? number.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : obj.ToString());
+  object value = property.GetValue(settings, null);
+  if (value != null)
+  this.parentKey.SetValue(property.Name, value is double number ? number.ToString("R", System.Globalization.CultureInfo.InvariantCulture) : value.ToString());
   }
   }
   }
@@ -69,29 +68,29 @@ namespace BrideBex.Common.Settings
   /// </summary>
   private object ToType(Type valueType, string value)
   {
-  object type = (object) value;
+  object converted = value;
   if (valueType == typeof (string))
-  type = (object) value;
+  converted = value;
   else if (valueType == typeof (DateTime))
-  type = (object) Convert.ToDateTime(value);
+  converted = Convert.ToDateTime(value);
   else if (valueType == typeof (Guid))
-  type = (object) Guid.Parse(value);
+  converted = Guid.Parse(value);
   else if (valueType == typeof (int))
-  type = (object) Convert.ToInt32(value);
+  converted = Convert.ToInt32(value);
   else if (valueType == typeof (char))
-  type = (object) Convert.ToChar(value);
+  converted = Convert.ToChar(value);
   else if (valueType == typeof (double))
   {
   double result;
   // A value that fails to parse leaves result at 0 rather than throwing.
-  double.TryParse(value, System.Globalization.NumberStyles.Any, (IFormatProvider) System.Globalization.CultureInfo.InvariantCulture, out result);
-  type = (object) result;
+  double.TryParse(value, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out result);
+  converted = result;
   }
   else if (valueType == typeof (bool))
-  type = value == null ? (object) false : (object) Convert.ToBoolean(value);
+  converted = value == null ? false : Convert.ToBoolean(value);
   else if (valueType == typeof (uint))
-  type = (object) Convert.ToUInt32(value);
-  return type;
+  converted = Convert.ToUInt32(value);
+  return converted;
   }
   }
 }
