@@ -82,8 +82,8 @@ namespace GalmeDex.Produktkatalog.UI
             // From the common folder, only files whose exact name is in REFERENCES are kept.
             commonTotalFile.RemoveAll(x =>
             {
-                var FileInfo = new FileInfo(x);
-                return !REFERENCES.Contains(FileInfo.Name);
+                var fileInfo = new FileInfo(x);
+                return !REFERENCES.Contains(fileInfo.Name);
             });
 
             totalFile.AddRange(commonTotalFile);
@@ -92,8 +92,8 @@ namespace GalmeDex.Produktkatalog.UI
             // them.
             totalFile.RemoveAll(x =>
             {
-                var FileInfo = new FileInfo(x);
-                return FileInfo.Name.StartsWith("NemAll");
+                var fileInfo = new FileInfo(x);
+                return fileInfo.Name.StartsWith("NemAll");
             });
 
             return totalFile.ToArray();

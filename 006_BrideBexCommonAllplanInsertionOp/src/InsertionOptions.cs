@@ -60,11 +60,11 @@ namespace BrideBex.Common.Allplan.InsertionOptions
                 points.ContainsKey(1) &&
                 points.ContainsKey(2))) return;
             allValidFrontPoints = points;
-            foreach (KeyValuePair<int, HashSet<int>> up in allValidFrontPoints)
+            foreach (KeyValuePair<int, HashSet<int>> sideColumn in allValidFrontPoints)
             {
-                foreach (int pos in up.Value)
+                foreach (int frontPoint in sideColumn.Value)
                 {
-                    FrontDropPointInt = pos;
+                    FrontDropPointInt = frontPoint;
                     SideDropPointInt = FindAvailableSidePoint(SideDropPointInt);
                 }
             }
@@ -201,17 +201,17 @@ namespace BrideBex.Common.Allplan.InsertionOptions
             List<double> translateVector = new List<double>() { 0, 0, 0 };
 
             if (bb.Count != 2) return translateVector;
-            List<double> Min = bb[0];
-            List<double> Max = bb[1];
-            if (Min.Count != 3 || Max.Count != 3) return translateVector;
+            List<double> min = bb[0];
+            List<double> max = bb[1];
+            if (min.Count != 3 || max.Count != 3) return translateVector;
 
-            double minx = Min[0];
-            double miny = Min[1];
-            double minz = Min[2];
+            double minx = min[0];
+            double miny = min[1];
+            double minz = min[2];
 
-            double maxx = Max[0];
-            double maxy = Max[1];
-            double maxz = Max[2];
+            double maxx = max[0];
+            double maxy = max[1];
+            double maxz = max[2];
 
             int row = GetRowIndex(FrontDropPointInt);
             int col = (FrontDropPointInt - 1) % 3;

@@ -52,18 +52,18 @@ namespace BrideBex.Common.Converters
                 return 0;
             }
 
-            string obj = value.ToString();
+            string text = value.ToString();
 
             // A lone minus sign is handed back unchanged so a user can start typing a negative
             // number.
-            if (!string.IsNullOrEmpty(obj) && obj == "-")
+            if (!string.IsNullOrEmpty(text) && text == "-")
             {
                 return "-";
             }
 
-            obj = obj.Replace(",", ".");
+            text = text.Replace(",", ".");
             // Unparsable text leaves the stored angle unchanged.
-            if (!double.TryParse(obj, NumberStyles.Any, CultureInfo.InvariantCulture, out double angle))
+            if (!double.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out double angle))
             {
                 return Binding.DoNothing;
             }

@@ -67,7 +67,7 @@ namespace BrideBex.Common.Model
         {
             // Restores the earlier flag instead of clearing it, so a nested silent update keeps
             // the outer one silent.
-            bool preUpdateValue = ignoreUpdate;
+            bool wasIgnoringUpdates = ignoreUpdate;
             this.ignoreUpdate = true;
             Value = newValue;
             // Without a brush the current background stays.
@@ -75,7 +75,7 @@ namespace BrideBex.Common.Model
             {
                 BackgroundColor = backgroundColor;
             }
-            this.ignoreUpdate = preUpdateValue;
+            this.ignoreUpdate = wasIgnoringUpdates;
         }
 
         public void Reset()

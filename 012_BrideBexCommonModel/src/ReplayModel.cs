@@ -118,10 +118,10 @@ namespace BrideBex.Common.Model
         /// </summary>
         public static Type ListOfWhat(dynamic list)
         {
-            return ListOfWhat2(list);
+            return ElementTypeOf(list);
         }
 
-        private static Type ListOfWhat2<T>(IList<T> list)
+        private static Type ElementTypeOf<T>(IList<T> list)
         {
             return typeof(T);
         }

@@ -7,7 +7,7 @@ using System.Windows.Markup;
 namespace BrideBex.Common.Converters.MarkupExtensions
 {
     /// <summary>
-    /// Makerup Extension for binding comboboxes. 
+    /// Markup extension for binding comboboxes. 
     /// In the case of enums description attributes will be looked for. 
     /// Alternatively uses enum names as fallback.
     /// </summary>

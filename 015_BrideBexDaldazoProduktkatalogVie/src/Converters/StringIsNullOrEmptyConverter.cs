@@ -4,29 +4,26 @@ namespace BrideBex.Daldazo.Produktkatalog.View.Converters
 	using System.Windows.Data;
 
 	/// <summary>
-	/// Konwerter do sprawdzania czy string jest null lub pusty.
+	/// Tells whether a string is null or empty.
 	/// </summary>
 	public class StringIsNullOrEmptyConverter : IValueConverter
 	{
 		/// <inheritdoc/>
 		public object Convert(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
 		{
-			// 1. null 
 			if (value == null)
 			{
 				return true;
 			}
 
-			// 2. cast
-			string nazwa = value as string;
+			string text = value as string;
 			// A value that is not a string, such as an int, also counts as empty.
-			if (nazwa == null)
+			if (text == null)
 			{
 				return true;
 			}
 
-			// 3. sprawdzenie czy empty lub null
-			return string.IsNullOrEmpty(nazwa);
+			return string.IsNullOrEmpty(text);
 		}
 
 		/// <inheritdoc/>
