@@ -151,7 +151,7 @@ namespace BrideBex.Daldazo.Produktkatalog.Data
                     Id = x
                 })
                 .Where(x => !DOWNLOAD_FOLDER.Equals(x.Display))
-                .OrderBy(n => (object)n.Display, sorter);
+                .OrderBy(n => n.Display, sorter);
 
             var files = IO.Directory.GetFiles(itemPath, JSON_SEARCH_PATTERN);
 

@@ -245,12 +245,12 @@ namespace GalmeDex.Produktkatalog.View
             FolderNode allCountriesNode = null;
             foreach (var option in options)
             {
-                if (option.Display.ToString().ToLower() == Country.ToLower())
+                if (option.Display.ToLower() == Country.ToLower())
                 {
                     folderNode = await _dataClient.GetNode(option.Id.ToString());
                     found = true;
                 }
-                else if (option.Display.ToString().ToLower() == "all")
+                else if (option.Display.ToLower() == "all")
                 {
                     allCountriesNode = await _dataClient.GetNode(option.Id.ToString());
                 }
@@ -498,8 +498,7 @@ namespace GalmeDex.Produktkatalog.View
             pluginManagerClient = new PluginManagerClient("0070", "ALLPLAN", allplanVersion, "<plugin-app-id>");
             Task.Run(async () =>
             {
-                bool isLatest = false;
-                isLatest = await pluginManagerClient.IsLatestVersion(currentVersion, releaseTag);
+                bool isLatest = await pluginManagerClient.IsLatestVersion(currentVersion, releaseTag);
 
                 if (isLatest)
                     return;

@@ -41,14 +41,11 @@ namespace BrideBex.Common.GeometryHandler
 
 
         /// <summary>
-        /// Returns the same instance held in Poly, so changes to the result change this geometry;
-        /// the new object made first is discarded.
+        /// Returns the same instance held in Poly, so changes to the result change this geometry.
         /// </summary>
         public PolyhedronData GetPoly()
         {
-            PolyhedronData poly = new PolyhedronData();
-            poly = Poly;
-            return poly;
+            return Poly;
         }
         public void SetPoly(PolyhedronData poly)
         {
@@ -61,7 +58,7 @@ namespace BrideBex.Common.GeometryHandler
         /// </summary>
         public void SetGeometryString(string geometry)
         {
-            GeometryString = Compress(ASCIIEncoding.UTF8.GetBytes(geometry));
+            GeometryString = Compress(Encoding.UTF8.GetBytes(geometry));
         }
         /// <summary>
         /// Throws if SetGeometryString was never called, because GeometryString starts null and
@@ -69,7 +66,7 @@ namespace BrideBex.Common.GeometryHandler
         /// </summary>
         public string GetGeometryString()
         {
-            return ASCIIEncoding.UTF8.GetString(Decompress(GeometryString));
+            return Encoding.UTF8.GetString(Decompress(GeometryString));
         }
         /// <summary>
         /// Input must be a complete gzip stream, as written by Compress; truncated or foreign bytes

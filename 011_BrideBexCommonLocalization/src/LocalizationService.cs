@@ -23,10 +23,9 @@ namespace BrideBex.Common.Localization
             foreach (var name in Directory.GetFiles(resourcePath, "*.json"))
             {
                 var path = Path.Combine(resourcePath, Path.GetFileName(name));
-                var info = new FileInfo(path);
 
                 // Culture names are matched case-sensitively here, unlike translation keys.
-                cultures.Add(Path.GetFileNameWithoutExtension(info.Name), path);
+                cultures.Add(Path.GetFileNameWithoutExtension(path), path);
             }
         }
 

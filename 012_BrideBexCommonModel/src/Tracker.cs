@@ -70,21 +70,21 @@ namespace BrideBex.Common.Model
 
                 // ColoredValue children are logged through BeforeValueChanged under ".Value",
                 // which matches the id ReplayModel writes back to.
-                if (propertyValue is ColoredValue<int> ci)
+                if (propertyValue is ColoredValue<int> intValue)
                 {
-                    ci.BeforeValueChanged += (attr, value) => OnChange(childId + ".Value", value);
+                    intValue.BeforeValueChanged += (attr, value) => OnChange(childId + ".Value", value);
                 }
-                else if (propertyValue is ColoredValue<bool> cb)
+                else if (propertyValue is ColoredValue<bool> boolValue)
                 {
-                    cb.BeforeValueChanged += (attr, value) => OnChange(childId + ".Value", value);
+                    boolValue.BeforeValueChanged += (attr, value) => OnChange(childId + ".Value", value);
                 }
-                else if (propertyValue is INotifyCollectionChanged opc)
+                else if (propertyValue is INotifyCollectionChanged collection)
                 {
-                    ListenList(childId, opc);
+                    ListenList(childId, collection);
                 }
-                else if (propertyValue is INotifyPropertyChanged opp)
+                else if (propertyValue is INotifyPropertyChanged child)
                 {
-                    Listen(childId, opp);
+                    Listen(childId, child);
                 }
             }
         }
@@ -176,7 +176,7 @@ namespace BrideBex.Common.Model
         private static string GetUserInputDirectory()
         {
             var appdata = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-            return Path.Combine(Path.Combine(appdata), "BrideBex", project, "Userinput");
+            return Path.Combine(appdata, "BrideBex", project, "Userinput");
         }
 
         /// <summary>

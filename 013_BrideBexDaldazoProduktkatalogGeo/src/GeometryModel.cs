@@ -69,7 +69,6 @@ namespace BrideBex.Daldazo.Produktkatalog.Geometry
                 if (Path.GetExtension(path) != ".json")
                     continue;
 
-                PRO3D pro3;
                 // Matched against the file name.
                 if (Path.GetFileName(path).Contains("Settings"))
                 {
@@ -88,7 +87,7 @@ namespace BrideBex.Daldazo.Produktkatalog.Geometry
                 }
                 else
                 {
-                    pro3 = PRO3D.Load(path);
+                    var pro3 = PRO3D.Load(path);
                     GeometryComponents.Add(Path.GetFileNameWithoutExtension(path), pro3);
                 }
             }

@@ -156,10 +156,10 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
 
     private HashSet<int> validChainingPointInputs = new HashSet<int>
     {
-        1, 3, 7, 9
+        (int)RefPoint_Position.LeftTop, (int)RefPoint_Position.RightTop, (int)RefPoint_Position.LeftBottom, (int)RefPoint_Position.RightBottom
     };
 
-    private int chainingPoint = 9;
+    private int chainingPoint = (int)RefPoint_Position.RightBottom;
     public int ChainingPointInt
     {
         get { return this.chainingPoint; }
@@ -228,7 +228,7 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
         {
             if (nextNode.Image != null)
             {
-                nextNode.BitmapImage = await this._dataClient.GetImage(nextNode.Image); ;
+                nextNode.BitmapImage = await this._dataClient.GetImage(nextNode.Image);
             }
             else
             {
@@ -256,15 +256,12 @@ public partial class MainView : UserControl, IDisposable, INotifyPropertyChanged
         }
         Application.Current.Dispatcher.Invoke(() =>
         {
-            {
-                // Changing an earlier choice discards all deeper levels. For example, with the
-                // chain A,B,C and B changed, C is popped and the new node goes on top of B.
-                // Another navigation may have removed the node meanwhile; then this one is dropped.
-                if (!ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId))) { return; }
-                while (ViewModel.Nodes.Peek().Guid != currentNodeId) { ViewModel.Nodes.Pop(); }
-                this.PushNode(nextNode);
-            }
-
+            // Changing an earlier choice discards all deeper levels. For example, with the
+            // chain A,B,C and B changed, C is popped and the new node goes on top of B.
+            // Another navigation may have removed the node meanwhile; then this one is dropped.
+            if (!ViewModel.Nodes.Any(x => x.Guid.Equals(currentNodeId))) { return; }
+            while (ViewModel.Nodes.Peek().Guid != currentNodeId) { ViewModel.Nodes.Pop(); }
+            this.PushNode(nextNode);
         });
         // Removing before adding keeps exactly one subscription however often Navigate runs.
         this.ProduktModel.PropertyChanged -= this.Model_PropertyChanged;

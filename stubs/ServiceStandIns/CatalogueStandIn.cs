@@ -71,7 +71,7 @@ namespace ServiceStandIns
                 Options = Directory.GetDirectories(path)
                     .Select(Path.GetFileName)
                     .Where(x => x != "downloads")
-                    .OrderBy(x => (object)x, new NaturalOrderComparer())
+                    .OrderBy(x => x, new NaturalOrderComparer())
                     .Select(x => new { Id = Child(id, x), Display = x }),
                 Files = Directory.GetFiles(path, "*.json").Concat(Directory.GetFiles(path, "*.pe3d"))
                     .Select(x => new { Name = Child(id, Path.GetFileName(x)) }),

@@ -103,7 +103,7 @@ namespace BrideBex.Daldazo.Produktkatalog.View.Dialog.Model
 		/// </summary>
 		public static void ShowBlockingDialog(this MainView view, string title, string description)
 		{
-			ShowDialog(DialogModelType.BLOCKING, title, description); ;
+			ShowDialog(DialogModelType.BLOCKING, title, description);
 		}
 
 		/// <summary>
