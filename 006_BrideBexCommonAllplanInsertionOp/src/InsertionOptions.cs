@@ -35,7 +35,7 @@ namespace BrideBex.Common.Allplan.InsertionOptions
         /// <summary>
         /// The starting indices 8 and 9 are never checked against the sets.
         /// </summary>
-        private int frontDropPoint = 8;
+        private int frontDropPoint = (int)RefPoint_Position.CenterBottom;
         public RefPoint_Type FrontDropButtonType
         {
             get => frontDropButtonType;
@@ -112,7 +112,7 @@ namespace BrideBex.Common.Allplan.InsertionOptions
 		// side buttons
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private RefPoint_Type sideDropButtonType = RefPoint_Type.None;
-        private int sideDropPoint = 9;
+        private int sideDropPoint = (int)RefPoint_Position.RightBottom;
 		public RefPoint_Type SideDropButtonType
 		{
 			get => sideDropButtonType;
